@@ -350,8 +350,6 @@ namespace LV3313
 
             b = new byte[12];
 
-            String G = getbit;
-
             for (i = 0; i < getbit.Length; i += 8)
             {
                 b[11 - cnt] = (byte)b2d(getbit.Substring(i, 8));
