@@ -124,7 +124,7 @@ namespace LV3313
 
             while (Value >= Math.Pow(2, i))
             {
-                if (((int)Value & (int)(Math.Pow(2, i))) != 0)
+                if ((Value & (int)(Math.Pow(2, i))) != 0)
                 {
                     s = "1" + s;
                 }
