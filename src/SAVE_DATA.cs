@@ -640,7 +640,6 @@ namespace LV3313
         /// </summary>
         public static T Clone<T>(T target)
         {
-            object obj = null;
             using (MemoryStream ms = new MemoryStream())
             {
                 DataContractSerializer serializer = new DataContractSerializer(typeof(T));
@@ -649,10 +648,8 @@ namespace LV3313
                 // Rewinds the stream so ReadObject starts from the beginning of what WriteObject
                 // wrote.
                 ms.Position = 0;
-                obj = serializer.ReadObject(ms);
+                return (T)serializer.ReadObject(ms);
             }
-
-            return (T)obj;
         }
     }
 }
