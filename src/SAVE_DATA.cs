@@ -350,9 +350,11 @@ namespace LV3313
 
             b = new byte[12];
 
-            for (i = 0; i < getbit.Length; i += 8)
+            String word = getbit;
+
+            for (i = 0; i < word.Length; i += 8)
             {
-                b[11 - cnt] = (byte)b2d(getbit.Substring(i, 8));
+                b[11 - cnt] = (byte)b2d(word.Substring(i, 8));
                 cnt++;
             }
 
